@@ -1,0 +1,69 @@
+using System;
+
+namespace TSSplitter
+{
+    /// <summary>
+    /// Tools for file operations
+    /// </summary>
+    public static class FileTools
+    {
+        /// <summary>
+        /// Format byte size string
+        /// </summary>
+        public static string FormatFileSizeByte(long size)
+        {
+            return size.ToString("#,##0 Byte");
+        }
+
+        /// <summary>
+        /// Format KByte size string
+        /// </summary>
+        public static string FormatFileSizeKB(long size)
+        {
+            // Units are binary: 1 KB = 1024 bytes. Group and decimal separators follow the current
+            // culture.
+            return ((double)(size / (double)1024)).ToString("#,##0.00 KB");
+        }
+
+        /// <summary>
+        /// Format MByte size string
+        /// </summary>
+        public static string FormatFileSizeMB(long size)
+        {
+            // Example: 1,572,864 bytes gives "1.50 MB".
+            return ((double)(size / 1048576d)).ToString("#,##0.00 MB");
+        }
+
+        /// <summary>
+        /// Format GByte size string
+        /// </summary>
+        public static string FormatFileSizeGB(long size)
+        {
+            return ((double)(size / 1073741824d)).ToString("#,##0.00 GB");
+        }
+
+        /// <summary>
+        /// Format TByte size string
+        /// </summary>
+        public static string FormatFileSizeTB(long size)
+        {
+            return ((double)(size / 1099511627776d)).ToString("#,##0.00 TB");
+        }
+
+        /// <summary>
+        /// Get time string for seconds
+        /// </summary>
+        public static string GetTimeString(int time)
+        {
+            // The input is in seconds. Example: 3725 gives "01:02:05". Hours above 99 take more
+            // than two digits.
+            int msElapsed = time;
+
+            int hoursElapsed = msElapsed / 3600;
+            int minutesElapsed = (msElapsed - (hoursElapsed * 3600)) / 60;
+            msElapsed -= (hoursElapsed * 3600) + (minutesElapsed * 60);
+
+            return string.Format("{0:D2}:{1:D2}:{2:D2}", hoursElapsed, minutesElapsed, msElapsed);
+        }
+    }
+}
