@@ -1185,6 +1185,7 @@ namespace TSSplitter
 			int n = 0;
 			long pos = 0;
 
+			Settings.DiscType = cbDisc.SelectedIndex;
 			listView.Items.Clear();
 			gbPart.Enabled = false;
 			PartFile item = null;
