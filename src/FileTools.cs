@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Windows.Forms;
 
 namespace TSSplitter
 {
@@ -64,6 +66,33 @@ namespace TSSplitter
             msElapsed -= (hoursElapsed * 3600) + (minutesElapsed * 60);
 
             return string.Format("{0:D2}:{1:D2}:{2:D2}", hoursElapsed, minutesElapsed, msElapsed);
+        }
+
+        /// <summary>
+        /// Copies length bytes from input to output through a buffer of bufferSize bytes, calling
+        /// progress with the bytes written after each buffer
+        /// </summary>
+        public static void CopyBytes(Stream input, Stream output, long length, int bufferSize, Action<int> progress)
+        {
+            byte[] buffer = new byte[bufferSize];
+            int read;
+            while (length > 0 && (read = input.Read(buffer, 0, (int)Math.Min(buffer.Length, length))) > 0)
+            {
+                output.Write(buffer, 0, read);
+                length -= read;
+                progress(read);
+            }
+        }
+
+        /// <summary>
+        /// Tells whether a file may be written: it does not exist, Settings.PromptOverwrite is off,
+        /// or the user agrees to overwrite it
+        /// </summary>
+        public static bool ConfirmOverwrite(string fileName)
+        {
+            return !File.Exists(fileName) || !Settings.PromptOverwrite ||
+                MessageBox.Show(String.Format("The file '{0}' already exists.\nDo you want to overwrite it?", fileName),
+                    "Overwrite File", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
         }
     }
 }

@@ -1772,7 +1772,7 @@ namespace TSSplitter
 				PartFile partFile = listView.SelectedItems[0] as PartFile;
 				string oldName = partFile.Text;
 				// The part is temporarily renamed to the chosen file name so Split writes under
-				// that name. The old name is restored afterwards.
+				// that name, in the chosen folder. The old name is restored afterwards.
 				partFile.Text = new FileInfo(dialog.FileName).Name;
 
 				progressBar.Value = 0;
@@ -1784,7 +1784,7 @@ namespace TSSplitter
 				Splitting = true;
 				try
 				{
-					partFile.Split(new FileInfo(txtFile.Text), txtFolder.Text, false, false);
+					partFile.Split(new FileInfo(txtFile.Text), Path.GetDirectoryName(dialog.FileName), false, false);
 				}
 				catch (Exception ex)
 				{

@@ -13,7 +13,11 @@ namespace TSSplitter.Tests
 		private MainForm Open(params string[] args)
 		{
 			form = new MainForm(args);
+			// Settings that an earlier run left in the registry must not change what is tested.
 			Settings.UseSourceFolder = true;
+			Settings.PromptOverwrite = true;
+			Settings.DiscType = 0;
+			Get<ToolStripMenuItem>(form, "overwriteWithoutPromptToolStripMenuItem").Checked = false;
 			form.Show();
 			Pump(() => Get<TextBox>(form, "txtFile").Text != "");
 			return form;
@@ -111,6 +115,123 @@ namespace TSSplitter.Tests
 			form.Close();
 			Open(source);
 			Assert.Same(DiscType.CDR74, Get<ComboBox>(form, "cbDisc").SelectedItem);
+		}
+
+		[Fact]
+		public void CalculatorsCutOnPacketsAndNameTheParts()
+		{
+			Open(MakeSource("movie.ts", 6000000));
+			Get<ComboBox>(form, "cbName").Text = ".Part.<item>.of.<count>";
+
+			Get<ComboBox>(form, "cbMBSize").Text = "2";
+			Click("btnMBSize");
+			Assert.Equal(new[] { "movie.Part.1.of.3.ts", "movie.Part.2.of.3.ts", "movie.Part.3.of.3.ts" }, Parts.Select(part => part.Text).ToArray());
+			Assert.Equal(2097328, Parts[0].Size);
+			AssertOnPackets(Parts, 6000000);
+
+			Get<ComboBox>(form, "cbGBSize").Text = (0.001).ToString();
+			Click("btnGBSize");
+			Assert.Equal(6, Parts.Length);
+			AssertOnPackets(Parts, 6000000);
+
+			SplitInParts(4);
+			Assert.Equal("movie.Part.4.of.4.ts", Parts[3].Text);
+			AssertOnPackets(Parts, 6000000);
+		}
+
+		[Fact]
+		public void SelectedPartTakesANewNameAndPosition()
+		{
+			Open(MakeSource("movie.ts", 6000000));
+			SplitInParts(3);
+			long cut = Parts[1].CurrentPosition;
+
+			Select(1);
+			NumericUpDown numPosition = Get<NumericUpDown>(form, "numPosition");
+			Assert.Equal(cut, (long)numPosition.Value);
+
+			Get<TextBox>(form, "txtPartName").Text = "renamed.ts";
+			numPosition.Value = cut - 1880;
+
+			Assert.Equal("renamed.ts", Parts[1].Text);
+			Assert.Equal(cut - 1880, Parts[1].CurrentPosition);
+			Assert.Equal((cut - 1880).ToString("#,##0"), Parts[0].SubItems[4].Text);
+			Assert.Equal(6000000, Parts[1].CurrentPosition + Parts[1].Size + Parts[2].Size);
+		}
+
+		[Fact]
+		public void StartSplittingWritesThePartsAndAsksBeforeOverwriting()
+		{
+			string source = MakeSource("movie.ts", 6000000);
+			Open(source);
+			SplitInParts(3);
+			string[] files = Parts.Select(part => Path.Combine(Dir, part.Text)).ToArray();
+
+			Run(() => Click("btnProcess"));
+			Assert.Equal(File.ReadAllBytes(source), files.SelectMany(File.ReadAllBytes).ToArray());
+
+			File.WriteAllText(files[0], "kept");
+			Dialogs.Clear();
+			Run(() => Click("btnProcess"), Answer(DialogResult.No), Answer(DialogResult.No), Answer(DialogResult.No));
+			Assert.Equal(4, Dialogs.Count);
+			Assert.Equal("kept", File.ReadAllText(files[0]));
+
+			Get<ToolStripMenuItem>(form, "overwriteWithoutPromptToolStripMenuItem").PerformClick();
+			Dialogs.Clear();
+			Run(() => Click("btnProcess"));
+			Assert.Single(Dialogs);
+			Assert.Equal(File.ReadAllBytes(source), files.SelectMany(File.ReadAllBytes).ToArray());
+		}
+
+		[Fact]
+		public void AbortStopsTheSplit()
+		{
+			Open(MakeSource("movie.ts", 6000000));
+			SplitInParts(3);
+			PartFile.Progress += delegate { if (Get<Button>(form, "btnProcess").Text == "Abort") Click("btnProcess"); };
+
+			Run(() => Click("btnProcess"), Answer(DialogResult.Yes));
+
+			Assert.Contains("File Splitting was aborted.", Dialogs.Last());
+			Assert.False(File.Exists(Path.Combine(Dir, Parts[1].Text)));
+		}
+
+		[Fact]
+		public void PreviewsWriteThePartsStartAndEnd()
+		{
+			string source = MakeSource("movie.ts", 3000000);
+			Open(source);
+			SplitInParts(3);
+			Select(1);
+			Settings.PreviewSize = 100000;
+			long start = Parts[1].CurrentPosition;
+			long end = start + Parts[1].Size;
+
+			Run(() => Click("btnPreviews"));
+			Assert.Equal(Range(source, start, 100000), File.ReadAllBytes(PartFile.PreviewFile));
+
+			Run(() => Get<ToolStripMenuItem>(form, "previewEndToolStripMenuItem").PerformClick());
+			Assert.Equal(Range(source, end - 100000, 100000), File.ReadAllBytes(PartFile.PreviewFile));
+
+			Settings.PreviewSize = 16777216;
+			Run(() => Click("btnPreviewEnd"));
+			Assert.Equal(Range(source, start, end - start), File.ReadAllBytes(PartFile.PreviewFile));
+		}
+
+		[Fact]
+		public void SaveAsWritesTheSelectedPartUnderTheChosenName()
+		{
+			string source = MakeSource("movie.ts", 3000000);
+			Open(source);
+			SplitInParts(3);
+			Select(1);
+			string name = Parts[1].Text;
+			string target = Path.Combine(Directory.CreateDirectory(Path.Combine(Dir, "other")).FullName, "middle.ts");
+
+			Run(() => Get<ToolStripMenuItem>(form, "saveAsToolStripMenuItem").PerformClick(), ChooseFile(target));
+
+			Assert.Equal(Range(source, Parts[1].CurrentPosition, Parts[1].Size), File.ReadAllBytes(target));
+			Assert.Equal(name, Parts[1].Text);
 		}
 	}
 }
