@@ -19,7 +19,7 @@ namespace TSSplitter.Tests
 	{
 		protected readonly string Dir = Path.Combine(Path.GetTempPath(), "tssplitter-" + Guid.NewGuid().ToString("N"));
 
-		/// <summary>Texts of the modal windows answered during the last Run.</summary>
+		/// <summary>Texts of the modal windows answered so far in the test.</summary>
 		protected readonly List<string> Dialogs = new List<string>();
 
 		protected Gui()
@@ -27,7 +27,6 @@ namespace TSSplitter.Tests
 			Directory.CreateDirectory(Dir);
 			// Mono's file dialogs open on the desktop folder and warn where it is missing.
 			Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
-			Settings.PromptOverwrite = true;
 		}
 
 		public virtual void Dispose()
