@@ -1084,20 +1084,22 @@ namespace TSSplitter
             }
 
             // -1 means no duration could be read. Any failure in the media query is swallowed and
-            // leaves the duration display and rate as they were.
+            // leaves the duration display blank and the rate unknown.
             double length = -1;
+            txtDuration.Text = "";
+            PartFile.BitsPerSecond = -1;
+            IMediaControl control = null;
             try
             {
                 length = -1;
                 // Uses a DirectShow filter graph only to read the stream duration, in seconds,
                 // then releases it.
-                IMediaControl control = (IMediaControl)new FilterGraph();
+                control = (IMediaControl)new FilterGraph();
                 control.RenderFile(fileName);
                 IMediaPosition media = (IMediaPosition)control;
                 media.put_CurrentPosition(0);
                 media.get_Duration(out length);
                 control.Stop();
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
                 if (length > -1)
                 {
                     txtDuration.Text = FileTools.GetTimeString((int)length);
@@ -1112,6 +1114,11 @@ namespace TSSplitter
             }
             catch
             {
+            }
+            finally
+            {
+                if (control != null)
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(control);
             }
         }
 
@@ -1301,7 +1308,7 @@ namespace TSSplitter
 		private void TrySplitMB()
 		{
 			long len = GetLengthMB(cbMBSize.Text);
-			if (len != -1)
+			if (len > 0)
 			{
 				SplitMaxSize(len);
 				Settings.SizeMB = cbMBSize.Text;
@@ -1311,7 +1318,7 @@ namespace TSSplitter
 		private void TrySplitGB()
 		{
 			long len = GetLengthGB(cbGBSize.Text);
-			if (len != -1)
+			if (len > 0)
 			{
 				SplitMaxSize(len);
 				Settings.SizeGB = cbGBSize.Text;

@@ -38,17 +38,19 @@ namespace TSSplitter
 		/// <param name="path">The registry path to store to</param>
 		private static void SerializeToRegistry(object obj, string path)
 		{
-			RegistryKey regKey = Registry.CurrentUser.CreateSubKey(path);
-			Type type = obj.GetType();
-			FieldInfo[] fields = type.GetFields(BindingFlags.Public | BindingFlags.Static |
-				BindingFlags.GetField);
-
-			foreach (FieldInfo field in fields)
+			using (RegistryKey regKey = Registry.CurrentUser.CreateSubKey(path))
 			{
-				object value = field.GetValue(obj);
-				// SetValue picks the registry kind from the runtime type. Ints are stored as
-				// DWORD, while bools and doubles are stored as their strings.
-				regKey.SetValue(field.Name, value);
+				Type type = obj.GetType();
+				FieldInfo[] fields = type.GetFields(BindingFlags.Public | BindingFlags.Static |
+					BindingFlags.GetField);
+
+				foreach (FieldInfo field in fields)
+				{
+					object value = field.GetValue(obj);
+					// SetValue picks the registry kind from the runtime type. Ints are stored as
+					// DWORD, while bools and doubles are stored as their strings.
+					regKey.SetValue(field.Name, value);
+				}
 			}
 		}
 
@@ -61,38 +63,40 @@ namespace TSSplitter
 		/// <param name="path">The registry path to store to</param>
 		private static void SerializeFromRegistry(object obj, string path)
 		{
-			RegistryKey regKey = Registry.CurrentUser.CreateSubKey(path);
-			Type type = obj.GetType();
-			FieldInfo[] fields = type.GetFields(BindingFlags.Public | BindingFlags.Static |
-				BindingFlags.SetField);
-
-			foreach (FieldInfo field in fields)
+			using (RegistryKey regKey = Registry.CurrentUser.CreateSubKey(path))
 			{
-				// A missing value returns null and leaves the field at its default.
-				object value = regKey.GetValue(field.Name);
+				Type type = obj.GetType();
+				FieldInfo[] fields = type.GetFields(BindingFlags.Public | BindingFlags.Static |
+					BindingFlags.SetField);
 
-				// Because bools and doubles come back as strings, they are parsed back here.
-				// Volume is parsed as a double in the current culture, and the rest as bools.
-				// Strings that do not parse stay strings.
-				string strValue = value as string;
-				if (strValue != null)
+				foreach (FieldInfo field in fields)
 				{
-					if (field.Name.Equals("Volume"))
-					{
-						double d = 0;
-						if (double.TryParse(strValue, NumberStyles.Number, NumberFormatInfo.CurrentInfo, out d))
-							value = d;
-					}
-					else
-					{
-						bool b = false;
-						if (bool.TryParse(strValue, out b))
-							value = b;
-					}
-				}
+					// A missing value returns null and leaves the field at its default.
+					object value = regKey.GetValue(field.Name);
 
-				if (value != null)
-					field.SetValue(obj, value);
+					// Because bools and doubles come back as strings, they are parsed back here.
+					// Volume is parsed as a double in the current culture, and the rest as bools.
+					// Strings that do not parse stay strings.
+					string strValue = value as string;
+					if (strValue != null)
+					{
+						if (field.Name.Equals("Volume"))
+						{
+							double d = 0;
+							if (double.TryParse(strValue, NumberStyles.Number, NumberFormatInfo.CurrentInfo, out d))
+								value = d;
+						}
+						else
+						{
+							bool b = false;
+							if (bool.TryParse(strValue, out b))
+								value = b;
+						}
+					}
+
+					if (value != null)
+						field.SetValue(obj, value);
+				}
 			}
 		}
 

@@ -129,6 +129,10 @@ namespace TSSplitter.Tests
 			Assert.Equal(2097328, Parts[0].Size);
 			AssertOnPackets(Parts, 6000000);
 
+			Get<ComboBox>(form, "cbMBSize").Text = "0";
+			Click("btnMBSize");
+			Assert.Equal(3, Parts.Length);
+
 			Get<ComboBox>(form, "cbGBSize").Text = (0.001).ToString();
 			Click("btnGBSize");
 			Assert.Equal(6, Parts.Length);
