@@ -59,13 +59,13 @@ namespace TSSplitter
         {
             // The input is in seconds. Example: 3725 gives "01:02:05". Hours above 99 take more
             // than two digits.
-            int msElapsed = time;
+            int secondsElapsed = time;
 
-            int hoursElapsed = msElapsed / 3600;
-            int minutesElapsed = (msElapsed - (hoursElapsed * 3600)) / 60;
-            msElapsed -= (hoursElapsed * 3600) + (minutesElapsed * 60);
+            int hoursElapsed = secondsElapsed / 3600;
+            int minutesElapsed = (secondsElapsed - (hoursElapsed * 3600)) / 60;
+            secondsElapsed -= (hoursElapsed * 3600) + (minutesElapsed * 60);
 
-            return string.Format("{0:D2}:{1:D2}:{2:D2}", hoursElapsed, minutesElapsed, msElapsed);
+            return string.Format("{0:D2}:{1:D2}:{2:D2}", hoursElapsed, minutesElapsed, secondsElapsed);
         }
 
         /// <summary>

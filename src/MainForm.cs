@@ -1087,7 +1087,7 @@ namespace TSSplitter
             // leaves the duration display blank and the rate unknown.
             double length = -1;
             txtDuration.Text = "";
-            PartFile.BitsPerSecond = -1;
+            PartFile.BytesPerSecond = -1;
             IMediaControl control = null;
             try
             {
@@ -1105,11 +1105,11 @@ namespace TSSplitter
                     txtDuration.Text = FileTools.GetTimeString((int)length);
                     // Average bytes per second of the whole file, using whole seconds. For
                     // example, 3,600,000,000 bytes over 3600 s gives 1,000,000.
-                    PartFile.BitsPerSecond = size / (int)length;
+                    PartFile.BytesPerSecond = size / (int)length;
                 }
                 else
                 {
-                    PartFile.BitsPerSecond = -1;
+                    PartFile.BytesPerSecond = -1;
                 }
             }
             catch

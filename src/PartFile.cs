@@ -28,7 +28,7 @@ namespace TSSplitter
         /// <summary>
         /// Bytes per second of the source, -1 while unknown
         /// </summary>
-        public static long BitsPerSecond = -1;
+        public static long BytesPerSecond = -1;
 
         /// <summary>
         /// Handles the progress of a write
@@ -110,18 +110,18 @@ namespace TSSplitter
         }
 
         /// <summary>
-        /// Start of the part as a time of day (today's date), from BitsPerSecond. Setting it moves
+        /// Start of the part as a time of day (today's date), from BytesPerSecond. Setting it moves
         /// the cut as CurrentPosition does; while the rate is unknown it changes nothing.
         /// </summary>
         public DateTime Time
         {
-            get { return DateTime.Today.AddSeconds(BitsPerSecond > 0 ? CurrentPosition / BitsPerSecond : 0); }
+            get { return DateTime.Today.AddSeconds(BytesPerSecond > 0 ? CurrentPosition / BytesPerSecond : 0); }
             set
             {
                 // The same second keeps the position, which may lie anywhere within it.
-                if (BitsPerSecond > 0 && value.TimeOfDay != Time.TimeOfDay)
+                if (BytesPerSecond > 0 && value.TimeOfDay != Time.TimeOfDay)
                 {
-                    CurrentPosition = (long)value.TimeOfDay.TotalSeconds * BitsPerSecond;
+                    CurrentPosition = (long)value.TimeOfDay.TotalSeconds * BytesPerSecond;
                 }
             }
         }
@@ -137,7 +137,7 @@ namespace TSSplitter
         {
             long start = CurrentPosition;
             SubItems[1].Text = FileTools.FormatFileSizeMB(size);
-            SubItems[2].Text = BitsPerSecond > 0 ? FileTools.GetTimeString((int)(start / BitsPerSecond)) : "";
+            SubItems[2].Text = BytesPerSecond > 0 ? FileTools.GetTimeString((int)(start / BytesPerSecond)) : "";
             SubItems[3].Text = start.ToString("#,##0");
             SubItems[4].Text = (start + size).ToString("#,##0");
         }

@@ -33,7 +33,7 @@ namespace TSSplitter.Tests
 		{
 			// MainForm never detaches its handler from the static event, so each test starts clean.
 			typeof(PartFile).GetField("Progress", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			PartFile.BitsPerSecond = -1;
+			PartFile.BytesPerSecond = -1;
 			Directory.Delete(Dir, true);
 		}
 

@@ -49,7 +49,7 @@ namespace TSSplitter.Tests
 			parts[1].Time = DateTime.Today.AddSeconds(3);
 			Assert.Equal(18800, parts[1].CurrentPosition);
 
-			PartFile.BitsPerSecond = 1000;
+			PartFile.BytesPerSecond = 1000;
 			parts[1].Time = DateTime.Today.AddSeconds(3);
 			Assert.Equal(3008, parts[1].CurrentPosition);
 			Assert.Equal(TimeSpan.FromSeconds(3), parts[1].Time.TimeOfDay);
