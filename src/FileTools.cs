@@ -24,7 +24,7 @@ namespace TSSplitter
         {
             // Units are binary: 1 KB = 1024 bytes. Group and decimal separators follow the current
             // culture.
-            return ((double)(size / (double)1024)).ToString("#,##0.00 KB");
+            return (size / 1024d).ToString("#,##0.00 KB");
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace TSSplitter
         public static string FormatFileSizeMB(long size)
         {
             // Example: 1,572,864 bytes gives "1.50 MB".
-            return ((double)(size / 1048576d)).ToString("#,##0.00 MB");
+            return (size / 1048576d).ToString("#,##0.00 MB");
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace TSSplitter
         /// </summary>
         public static string FormatFileSizeGB(long size)
         {
-            return ((double)(size / 1073741824d)).ToString("#,##0.00 GB");
+            return (size / 1073741824d).ToString("#,##0.00 GB");
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace TSSplitter
         /// </summary>
         public static string FormatFileSizeTB(long size)
         {
-            return ((double)(size / 1099511627776d)).ToString("#,##0.00 TB");
+            return (size / 1099511627776d).ToString("#,##0.00 TB");
         }
 
         /// <summary>

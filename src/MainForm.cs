@@ -1181,8 +1181,8 @@ namespace TSSplitter
 			// Takes the fewest parts that fit the disc, then shares the file evenly among them.
 			// For example, 10,000,000,000 bytes on a 4,700,000,000-byte disc gives 3 parts of
 			// 3,333,333,334 bytes.
-			int max = (int)Math.Ceiling((double)size/(double)len);
-			len = (long)Math.Ceiling((double)size/(double)max);
+			int max = (int)Math.Ceiling((double)size/len);
+			len = (long)Math.Ceiling((double)size/max);
 			// Rounds up to whole 188-byte packets so every cut falls on a packet boundary.
 			// 3,333,333,334 becomes 3,333,333,436, and the last part gets the remainder,
 			// 3,333,333,128.
@@ -1229,7 +1229,7 @@ namespace TSSplitter
 
 			// Even share per part, rounded up to 188-byte packets. Because every part but the last
 			// is rounded up, the last one absorbs the difference.
-			long len = (long)Math.Ceiling((double)size/(double)number);
+			long len = (long)Math.Ceiling((double)size/number);
 			long numTs = (long)Math.Ceiling(len / 188.0);
 			len = numTs*188;
 			
@@ -1273,7 +1273,7 @@ namespace TSSplitter
 			// 187 bytes. 700 MB (734,003,200) becomes 734,003,324.
 			long numTs = (long)Math.Ceiling(len / 188.0);
 			len = numTs*188;
-			int number = (int)Math.Ceiling((double)size/(double)len);
+			int number = (int)Math.Ceiling((double)size/len);
 
 			int n = 0;
 			long pos = 0;
@@ -1572,7 +1572,7 @@ namespace TSSplitter
 				txtPartName.Text = item.Text;
 				// Setting these two controls raises their ValueChanged handlers, which write the
 				// same values back into the item.
-				numPosition.Value = (decimal)item.CurrentPosition;
+				numPosition.Value = item.CurrentPosition;
 				dateTimePicker.Value = item.Time;
 			}
 			else
@@ -1623,7 +1623,7 @@ namespace TSSplitter
 				}
 				else
 				{
-					numPosition.Value = (decimal)item.CurrentPosition;
+					numPosition.Value = item.CurrentPosition;
 					foreach (PartFile el in listView.Items)
 					{
 						el.UpdateText();

@@ -119,7 +119,7 @@ namespace TSSplitter
 		/// <summary>
 		/// The string depends on the current culture's decimal separator.
 		/// </summary>
-		public static string SizeGB = ((double)4.36).ToString();
+		public static string SizeGB = 4.36.ToString();
 		public static int NumParts = 3;
 
 		public static int BufferSize = 1024 * 1024;

@@ -46,14 +46,14 @@ namespace TSSplitter
                 if (!char.IsDigit(s1[marker1]) && !char.IsDigit(s2[marker2]))
                 {
                     //Character are not numbers
-                    if ((char.IsLetter(s1[marker1]) && char.IsLetter(s2[marker2]) != false) ||
+                    if ((char.IsLetter(s1[marker1]) && char.IsLetter(s2[marker2])) ||
                        (!char.IsLetter(s1[marker1]) && !char.IsLetter(s2[marker2])))
                     {
                         // Two letters compare case-insensitively, and two non-letters compare by
                         // raw char value. A letter always sorts after a non-letter.
                         int result;
 
-                        if (char.IsLetter(s1[marker1]) && char.IsLetter(s2[marker2]) != false)
+                        if (char.IsLetter(s1[marker1]) && char.IsLetter(s2[marker2]))
                         {
                             result = char.ToLower(s1[marker1]).CompareTo(char.ToLower(s2[marker2]));
                         }
