@@ -1186,8 +1186,8 @@ namespace TSSplitter
 			// Rounds up to whole 188-byte packets so every cut falls on a packet boundary.
 			// 3,333,333,334 becomes 3,333,333,436, and the last part gets the remainder,
 			// 3,333,333,128.
-			long numTs = (long)Math.Ceiling(len / 188.0);
-			len = numTs*188;
+			long numTs = (long)Math.Ceiling(len / (double)PartFile.PacketSize);
+			len = numTs*PartFile.PacketSize;
 
 			int n = 0;
 			long pos = 0;
@@ -1230,8 +1230,8 @@ namespace TSSplitter
 			// Even share per part, rounded up to 188-byte packets. Because every part but the last
 			// is rounded up, the last one absorbs the difference.
 			long len = (long)Math.Ceiling((double)size/number);
-			long numTs = (long)Math.Ceiling(len / 188.0);
-			len = numTs*188;
+			long numTs = (long)Math.Ceiling(len / (double)PartFile.PacketSize);
+			len = numTs*PartFile.PacketSize;
 			
 			int n = 0;
 			long pos = 0;
@@ -1271,8 +1271,8 @@ namespace TSSplitter
 
 			// The requested size is rounded up to whole packets, so a part can exceed it by up to
 			// 187 bytes. 700 MB (734,003,200) becomes 734,003,324.
-			long numTs = (long)Math.Ceiling(len / 188.0);
-			len = numTs*188;
+			long numTs = (long)Math.Ceiling(len / (double)PartFile.PacketSize);
+			len = numTs*PartFile.PacketSize;
 			int number = (int)Math.Ceiling((double)size/len);
 
 			int n = 0;

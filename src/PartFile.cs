@@ -14,7 +14,7 @@ namespace TSSplitter
         /// <summary>
         /// Size of a transport stream packet; every cut falls on a packet boundary
         /// </summary>
-        private const long PacketSize = 188;
+        public const long PacketSize = 188;
 
         private long size;
         private PartFile previous;
