@@ -1107,10 +1107,6 @@ namespace TSSplitter
                     // example, 3,600,000,000 bytes over 3600 s gives 1,000,000.
                     PartFile.BytesPerSecond = size / (int)length;
                 }
-                else
-                {
-                    PartFile.BytesPerSecond = -1;
-                }
             }
             catch
             {
